@@ -1,0 +1,7 @@
+using System;
+
+namespace Appliance.Threading {
+	public interface ISingleThreadedBackgroundWorkerThread {
+		void BeginInvokeOnBackgroundThread(Action callback);
+	}
+}

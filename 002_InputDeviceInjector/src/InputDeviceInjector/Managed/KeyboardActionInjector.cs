@@ -1,0 +1,32 @@
+using System;
+using System.Runtime.ExceptionServices;
+using ManagedInterop;
+
+namespace InputDeviceInjector.Managed
+{
+    public class KeyboardActionInjector : IDisposable
+    {
+        private readonly KeyboardInjectorHandle m_keyboardActionInjector;
+
+        [HandleProcessCorruptedStateExceptions]
+        protected virtual void Dispose(bool disposeManagedResources)
+        {
+            if (disposeManagedResources)
+            {
+                try
+                {
+                }
+                finally
+                {
+                    ((IDisposable)m_keyboardActionInjector).Dispose();
+                }
+            }
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+    }
+}   // InputDeviceInjector.Managed

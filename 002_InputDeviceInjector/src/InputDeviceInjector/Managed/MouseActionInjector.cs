@@ -1,0 +1,32 @@
+using System;
+using System.Runtime.ExceptionServices;
+using ManagedInterop;
+
+namespace InputDeviceInjector.Managed
+{
+    public class MouseActionInjector : IDisposable
+    {
+        private readonly MouseInjectorHandle m_mouseActionInjector;
+
+        [HandleProcessCorruptedStateExceptions]
+        protected virtual void Dispose(bool disposeManagedResources)
+        {
+            if (disposeManagedResources)
+            {
+                try
+                {
+                }
+                finally
+                {
+                    ((IDisposable)m_mouseActionInjector).Dispose();
+                }
+            }
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+    }
+}   // InputDeviceInjector.Managed

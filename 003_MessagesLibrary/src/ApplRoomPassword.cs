@@ -1,0 +1,6 @@
+using System;
+
+public class ApplRoomPassword
+{
+    public String Password { get; set; }
+}

@@ -1,0 +1,4 @@
+public class LaptopClientIsSharingResponse
+{
+    public bool isSharing { get; set; }
+}

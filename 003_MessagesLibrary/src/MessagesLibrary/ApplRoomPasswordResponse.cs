@@ -1,0 +1,6 @@
+namespace MessagesLibrary
+{
+    public class ApplRoomPasswordResponse
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace MessagesLibrary
+{
+    public class LaptopClientState
+    {
+        public String Id { get; set; }
+    }
+}

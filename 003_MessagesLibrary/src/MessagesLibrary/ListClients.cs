@@ -1,0 +1,9 @@
+using System;
+
+namespace MessagesLibrary
+{
+    public class ListClients
+    {
+        public String MeetingId { get; set; }
+    }
+}

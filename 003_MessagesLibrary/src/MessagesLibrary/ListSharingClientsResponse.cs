@@ -1,0 +1,9 @@
+using System;
+
+namespace MessagesLibrary
+{
+    public class ListSharingClientsResponse
+	{
+        public String[] Ids { get; set; }
+	}
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace MessagesLibrary
+{
+    public class SharingClientStateResponse
+    {
+        public String SessionId { get; set; }
+        public String SharerInvite { get; set; }
+        public String ViewerInvite { get; set; }
+        public int ClientXRes { get; set; }
+        public int ClientYRes { get; set; }
+    }
+}

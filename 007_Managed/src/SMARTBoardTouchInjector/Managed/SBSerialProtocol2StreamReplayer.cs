@@ -1,0 +1,45 @@
+using System;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+
+namespace SMARTBoardTouchInjector.Managed;
+
+public class SBSerialProtocol2StreamReplayer : IDisposable
+{
+  private readonly ManagedInterop.d _nativeBridge;
+
+  public unsafe void Start()
+  {
+    Module1.ja((Native.SBSerialProtocol2StreamReplayer*) ManagedInterop.d.op_MemberSelection(this._nativeBridge));
+  }
+
+  public unsafe void Stop()
+  {
+    Module1.jc((Native.SBSerialProtocol2StreamReplayer*) ManagedInterop.d.op_MemberSelection(this._nativeBridge));
+  }
+
+  public unsafe void Suspend()
+  {
+    Module1.jd((Native.SBSerialProtocol2StreamReplayer*) ManagedInterop.d.op_MemberSelection(this._nativeBridge));
+  }
+
+  public unsafe void Resume()
+  {
+    Module1.je((Native.SBSerialProtocol2StreamReplayer*) ManagedInterop.d.op_MemberSelection(this._nativeBridge));
+  }
+
+  [HandleProcessCorruptedStateExceptions]
+  protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+  {
+    if (disposing)
+    {
+      ((IDisposable) this._nativeBridge).Dispose();
+    }
+  }
+
+  public void Dispose()
+  {
+    this.Dispose(true);
+    GC.SuppressFinalize((object) this);
+  }
+}
