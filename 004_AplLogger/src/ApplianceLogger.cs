@@ -42,7 +42,12 @@ namespace AplLogger
         /// <summary>
         /// An informative message.
         /// </summary>
-        Information = EventLogEntryType.Information
+        Information = EventLogEntryType.Information,
+        /// <summary>
+        /// A detailed message for following the program's flow. Its value is distinct from the
+        /// others so that the CSV's severity column reads Trace.
+        /// </summary>
+        Trace = EventLogEntryType.SuccessAudit
     }
 
     /// <summary>
