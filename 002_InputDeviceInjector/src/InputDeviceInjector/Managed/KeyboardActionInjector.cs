@@ -8,6 +8,11 @@ namespace InputDeviceInjector.Managed
     {
         private readonly KeyboardInjectorHandle m_keyboardActionInjector;
 
+        public KeyboardActionInjector()
+        {
+            m_keyboardActionInjector = new KeyboardInjectorHandle();
+        }
+
         [HandleProcessCorruptedStateExceptions]
         protected virtual void Dispose(bool disposeManagedResources)
         {

@@ -8,6 +8,11 @@ namespace InputDeviceInjector.Managed
     {
         private readonly MouseInjectorHandle m_mouseActionInjector;
 
+        public MouseActionInjector()
+        {
+            m_mouseActionInjector = new MouseInjectorHandle();
+        }
+
         [HandleProcessCorruptedStateExceptions]
         protected virtual void Dispose(bool disposeManagedResources)
         {
