@@ -1,10 +1,13 @@
-// A laptop program's use of LaptopClient: connect to the board, share, stop sharing, disconnect.
+// The board's touch injector on the stand-in board layer, then a laptop program's use of
+// LaptopClient: connect to the board, share, stop sharing, disconnect.
 using System;
 using System.Drawing;
 using System.Threading;
 using AplLogger;
 using LaptopClient;
 using LaptopClient.Interfaces;
+using SMARTBoardTouchInjector.Managed;
+using SMARTBoardTouchInjector.Native;
 
 namespace LaptopExample
 {
@@ -23,6 +26,30 @@ namespace LaptopExample
 
     public static class Program
     {
+        private static unsafe void RunTouchInjector()
+        {
+            using (var injector = new TouchInjector())
+            using (var replayer = new SBSerialProtocol2StreamReplayer(injector))
+            {
+                var board = injector.GetSBSDKFacade();
+                injector.OnToolChange += (s, e) => Console.WriteLine("tool change: board {0}, tool {1}", e.GetBoardID(), e.GetTool());
+                NativeBoard.ReportToolChange(board, 1, "<tool type=\"pen\" colour=\"red\"/>");
+
+                replayer.Start();
+                Console.WriteLine("replayer: " + NativeBoard.GetReplayerState(board));
+                replayer.Suspend();
+                Console.WriteLine("replayer: " + NativeBoard.GetReplayerState(board));
+                replayer.Resume();
+                Console.WriteLine("replayer: " + NativeBoard.GetReplayerState(board));
+                replayer.Stop();
+                Console.WriteLine("replayer: " + NativeBoard.GetReplayerState(board));
+
+                injector.CloseBoard();
+                Console.WriteLine("board closed: " + NativeBoard.IsClosed(board));
+            }
+            Console.WriteLine("touch injector and replayer disposed");
+        }
+
         // LaptopExample <log-file> <room-password> [board host, default localhost]
         public static int Main(string[] args)
         {
@@ -31,6 +58,8 @@ namespace LaptopExample
                 Console.WriteLine("usage: LaptopExample <log-file> <room-password> [board-host]");
                 return 2;
             }
+            RunTouchInjector();
+
             ApplianceLogger.UseFileLog(args[0]);
             var monitor = new PrintingMonitor();
             var factory = new LaptopClientFactory { PerformanceMonitor = monitor };

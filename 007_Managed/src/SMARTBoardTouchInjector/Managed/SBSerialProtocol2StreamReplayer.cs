@@ -8,6 +8,14 @@ public class SBSerialProtocol2StreamReplayer : IDisposable
 {
   private readonly ManagedInterop.d _nativeBridge;
 
+  // Creates the native bridge, its replayer built on the injector's SDK facade.
+  public unsafe SBSerialProtocol2StreamReplayer(TouchInjector injector)
+  {
+    SBSerialProtocol2StreamReplayerNativeBridge* bridge = (SBSerialProtocol2StreamReplayerNativeBridge*) Marshal.AllocHGlobal(sizeof (SBSerialProtocol2StreamReplayerNativeBridge));
+    *(Native.SBSDKFacade**) bridge = injector.GetSBSDKFacade();
+    this._nativeBridge = new ManagedInterop.d(bridge);
+  }
+
   public unsafe void Start()
   {
     Module1.ja((Native.SBSerialProtocol2StreamReplayer*) ManagedInterop.d.op_MemberSelection(this._nativeBridge));

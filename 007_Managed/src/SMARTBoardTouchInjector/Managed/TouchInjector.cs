@@ -11,6 +11,15 @@ public class TouchInjector : ITouchInjector, IDisposable
   private ITouchInjectorProvider _provider;
   private readonly ManagedInterop.k _nativeBridge;
 
+  // Creates the native bridge: the injector in its gcroot, the SDK facade at offset 24.
+  public unsafe TouchInjector()
+  {
+    TouchInjectorNativeBridge* bridge = (TouchInjectorNativeBridge*) Marshal.AllocHGlobal(sizeof (TouchInjectorNativeBridge));
+    *bridge = default (TouchInjectorNativeBridge);
+    Module1.SetInjectorHandleTarget(Module1.AllocInjectorHandle((ae*) bridge), this);
+    this._nativeBridge = new ManagedInterop.k(bridge);
+  }
+
   public event EventHandler<ToolChangeEventArgs> OnToolChange
   {
     [MethodImpl(MethodImplOptions.Synchronized)]

@@ -1,0 +1,5 @@
+namespace SMARTBoardTouchInjector.Managed;
+
+public interface ITouchInjector
+{
+}
