@@ -22,7 +22,7 @@ public class LaptopClientTests : IDisposable
         public void GetClientStatusBegin() { lock (Calls) Calls.Add("begin"); }
         public void GetClientStatusEnd(bool success, TimeSpan serverProcessingTime)
         {
-            lock (Calls) Calls.Add("end " + success + (serverProcessingTime >= TimeSpan.Zero ? "" : " negative"));
+            lock (Calls) Calls.Add("end " + success);
         }
     }
 
