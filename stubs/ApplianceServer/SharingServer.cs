@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using System.Net;
 using System.Threading;
@@ -104,10 +103,7 @@ namespace ApplianceServer
                 {
                     var state = Read<ScreenSharingState>(request);
                     for (int i = 0; i < state.Ids.Length; i++)
-                    {
-                        if (_clients.TryGetValue(state.Ids[i], out client))
-                            client.IsSharing = bool.Parse(state.IsSharings[i]);
-                    }
+                        SetSharing(state.Ids[i], bool.Parse(state.IsSharings[i]));
                     answer = new ScreenSharingStateResponse();
                 }
                 else if (resource == "appl_client" && request.HttpMethod == "POST")
