@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using AplLogger;
 using Xunit;
 
@@ -119,5 +120,23 @@ public class AplLoggerTests : IDisposable
         Assert.Equal(2, Rows(comPath).Length);
         Assert.Contains("from static", Rows(staticPath)[1]);
         Assert.Equal(2, Rows(staticPath).Length);
+    }
+
+    [Fact]
+    public void AFileLogThatCannotBeWrittenOrRemovedReleasesTheLock()
+    {
+        // The log's path names a folder: opening and deleting it throw while the lock is held.
+        var unwritable = new ComApplianceLogger();
+        unwritable.UseFileLog(_dir);
+        unwritable.LogMessage("lost");
+        Assert.IsType<UnauthorizedAccessException>(Record.Exception(() => unwritable.RemoveLog()));
+
+        var path = Path.Combine(_dir, "log.csv");
+        var logger = new ComApplianceLogger();
+        logger.UseFileLog(path);
+        var other = new Thread(() => logger.LogMessage("kept"));
+        other.Start();
+        other.Join();
+        Assert.Contains("kept", File.ReadAllText(path));
     }
 }

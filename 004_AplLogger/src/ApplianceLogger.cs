@@ -81,7 +81,7 @@ namespace AplLogger
             // The trailing comma is literal text in the format string and separates the timestamp
             // from the user column.
             sw.Write(timeStamp.ToString("dd/MM/yyyy HH:mm:ss.ffff,"));
-            sw.WriteLine("{0},{1},{2},\"{3}\"", this.user, this.source, this.type, this.message);
+            sw.WriteLine("{0},{1},{2},\"{3}\"", this.user, this.source, this.type, this.message.Replace("\"", "\"\""));
         }
     }
 
@@ -200,17 +200,23 @@ namespace AplLogger
             // File.Delete.
             if (_mutex.WaitOne(WAIT_TIMEOUT))
             {
-                if (_useCustom)
+                try
                 {
-                    File.Delete(_filePath);
-                    File.Delete(_filePath + BACKUPEXT);
+                    if (_useCustom)
+                    {
+                        File.Delete(_filePath);
+                        File.Delete(_filePath + BACKUPEXT);
+                    }
+                    else
+                    {
+                        File.Delete(LOGFILE1);
+                        File.Delete(LOGFILE2);
+                    }
                 }
-                else
+                finally
                 {
-                    File.Delete(LOGFILE1);
-                    File.Delete(LOGFILE2);
+                    _mutex.ReleaseMutex();
                 }
-                _mutex.ReleaseMutex();
             }
         }
 
@@ -226,17 +232,24 @@ namespace AplLogger
                 // the message is dropped, so logging never throws to the caller.
                 if (_mutex.WaitOne(WAIT_TIMEOUT))
                 {
-                    // The 60 characters approximate the timestamp, user, program and severity
-                    // columns added around the message; msg.Length counts characters, not bytes.
-                    TruncateLogFile(msg.Length + 60);
+                    try
+                    {
+                        // The 60 characters approximate the timestamp, user, program and severity
+                        // columns added around the message; msg.Length counts characters, not bytes.
+                        TruncateLogFile(msg.Length + 60);
 
-                    // The file is opened and closed for each message, so no handle is held between
-                    // calls and other processes can append in turn.
-                    StreamWriter sw = File.AppendText(_filePath);
-                    entry.Write(sw);
-                    sw.Close();
-
-                    _mutex.ReleaseMutex();
+                        // The file is opened and closed for each message, so no handle is held between
+                        // calls and other processes can append in turn.
+                        using (StreamWriter sw = File.AppendText(_filePath))
+                        {
+                            entry.Write(sw);
+                            sw.Close();
+                        }
+                    }
+                    finally
+                    {
+                        _mutex.ReleaseMutex();
+                    }
                 }
             }
             catch (Exception)
