@@ -51,9 +51,9 @@ public class LaptopClientTests : IDisposable
 
     // A client whose polling passes the test runs one at a time, with the polling period that the
     // public constructor sets (the spy's thread is started and stopped for that), connected.
-    private LaptopClientSpy Connected(ICommClientPerformanceMonitor monitor = null)
+    private LaptopClientSpy Connected(ICommClientPerformanceMonitor monitor = null, string url = null)
     {
-        var rest = new RestClient(_url);
+        var rest = new RestClient(url ?? _url);
         if (monitor != null)
             rest.Hookup(monitor);
         var spy = LaptopClientSpy.Construct(rest);
@@ -139,6 +139,42 @@ public class LaptopClientTests : IDisposable
         Assert.Equal(1, cancels);
         Assert.Equal(1, shares);
         Assert.False(Board.IsSharing);
+    }
+
+    [Fact]
+    public void ShareWorksWithABaseAddressWithoutTrailingSlash()
+    {
+        var spy = Connected(url: _url.TrimEnd('/'));
+
+        spy.LaptopClient.Share("sharer", Tuple.Create(800, 600));
+
+        Assert.True(Board.IsSharing);
+    }
+
+    [Fact]
+    public void AFailedShareLeavesStatusPollingRunning()
+    {
+        var monitor = new RecordingMonitor();
+        var rest = new RestClient(_url);
+        rest.Hookup(monitor);
+        var spy = LaptopClientSpy.Construct(rest);
+        spy.StartPollingThread(50);
+        try
+        {
+            Tuple<int, int> resolution;
+            Assert.Equal(ConnectStatus.Success, Connect(spy.LaptopClient, Password, out resolution));
+            _server.Stop();
+            spy.LaptopClient.Share("sharer", Tuple.Create(800, 600));
+            _server.Start();
+            lock (monitor.Calls) monitor.Calls.Clear();
+            for (int i = 0; i < 50 && !monitor.Calls.Contains("end True"); i++)
+                Thread.Sleep(100);
+            Assert.Contains("end True", monitor.Calls);
+        }
+        finally
+        {
+            spy.StopPollingThread();
+        }
     }
 
     [Fact]

@@ -238,6 +238,7 @@ namespace LaptopClient {
                     temporary_conn_period_counter = 0;
                     return;
                 }
+                return;
             }
 
             // if successfully reconnected from server
@@ -392,22 +393,26 @@ namespace LaptopClient {
             if (stat == Status.Failure) {
                 Console.WriteLine ("Invalid data for sharing state flag update");
                 _screenSharingState.CancelInProgressScreenSharingInitiation ();
+                _statusHandle.Set ();
                 return;
             }
             else if (stat == Status.Error) {
                 Console.WriteLine ("Update of sharing state flag failed");
                 _screenSharingState.CancelInProgressScreenSharingInitiation ();
+                _statusHandle.Set ();
                 return;
             }
             stat = _commClient.SendSharingInvite (inv, sharerDisplayResolution);
             if (stat == Status.Failure) { //already sharing, do nothing
                 Console.WriteLine ("Already sharing, doing nothing");
                 _screenSharingState.CancelInProgressScreenSharingInitiation ();
+                _statusHandle.Set ();
                 return;
             }
             else if (stat == Status.Error) {
                 Console.WriteLine ("Client share failed");
                 _screenSharingState.CancelInProgressScreenSharingInitiation ();
+                _statusHandle.Set ();
                 return;
             }
             _statusHandle.Set ();

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using AplLogger;
@@ -87,7 +88,7 @@ namespace LaptopClient
                 _performanceMonitor.GetClientStatusBegin();
                 using (var resp = iRequest.GetResponse())
                 {
-                    var serverProcessingTime = TimeSpan.FromSeconds(Convert.ToDouble(resp.Headers["X-Runtime"]));
+                    var serverProcessingTime = TimeSpan.FromSeconds(Convert.ToDouble(resp.Headers["X-Runtime"], CultureInfo.InvariantCulture));
                     using (var responseReader = new StreamReader(resp.GetResponseStream()))
                     {
                         _performanceMonitor.GetClientStatusEnd(true, serverProcessingTime);
@@ -107,6 +108,7 @@ namespace LaptopClient
                 if (e.Status == WebExceptionStatus.ProtocolError)
                 {
                     var httpStatusCode = ((HttpWebResponse) e.Response).StatusCode;
+                    e.Response.Close();
                     if (httpStatusCode == HttpStatusCode.NotFound)
                     {
                         ret = Status.NoResource;
@@ -193,10 +195,12 @@ namespace LaptopClient
                 }
                 else if(e.Response is HttpWebResponse && ((HttpWebResponse)e.Response).StatusCode == HttpStatusCode.Forbidden)
                 {
+                    e.Response.Close();
                     return Status.BadPassword;
                 }
                 else
                 {
+                    if (e.Response != null) e.Response.Close();
                     return Status.Failure;
                 }
             }
@@ -222,7 +226,11 @@ namespace LaptopClient
                 iRequest.Method = "DELETE";
 
                 // Send the client disconnect message to the central
-                iRequest.BeginGetResponse(null, null);
+                iRequest.BeginGetResponse(ar =>
+                {
+                    try { iRequest.EndGetResponse(ar).Close(); }
+                    catch (WebException e) { if (e.Response != null) e.Response.Close(); }
+                }, null);
             }
             catch (Exception e)
             {
@@ -260,6 +268,7 @@ namespace LaptopClient
             }
             catch (WebException e)
             {
+                if (e.Response != null) e.Response.Close();
                 Console.WriteLine(e.Message);
                 return Status.Failure;
             }
@@ -308,6 +317,7 @@ namespace LaptopClient
             }
             catch (WebException e)
             {
+                if (e.Response != null) e.Response.Close();
                 Console.WriteLine(e.Message);
                 return Status.Failure;
             }
@@ -340,6 +350,7 @@ namespace LaptopClient
             }
             catch (WebException e)
             {
+                if (e.Response != null) e.Response.Close();
                 Console.WriteLine(e.Message);
                 return Status.Failure;
             }
@@ -384,6 +395,7 @@ namespace LaptopClient
             }
             catch (WebException e)
             {
+                if (e.Response != null) e.Response.Close();
                 Console.WriteLine(e.Message);
                 return null;
             }
@@ -406,7 +418,7 @@ namespace LaptopClient
 
             try
             {
-                WebRequest iRequest = WebRequest.Create(_baseUrl + "appl_clients/screen_sharing_state");
+                WebRequest iRequest = WebRequest.Create(_baseUrl + "/appl_clients/screen_sharing_state");
                 iRequest.Method = "PUT";
                 iRequest.ContentType = "text/json";
 
@@ -425,6 +437,7 @@ namespace LaptopClient
             }
             catch (WebException e)
             {
+                if (e.Response != null) e.Response.Close();
                 Console.WriteLine(e.Message);
                 return Status.Failure;
             }
