@@ -82,6 +82,7 @@ namespace SecurityTokenCreator
                 UTF8Encoding Encoder = new UTF8Encoding();
                 byte[] passBytes = Encoder.GetBytes(password);
                 byte[] hashBytes = hashAlg.ComputeHash(passBytes);
+                hashAlg.Dispose();
 
                 if (hashBytes.Length == 20)
                 {
@@ -107,12 +108,14 @@ namespace SecurityTokenCreator
                 RNGCryptoServiceProvider rng = new RNGCryptoServiceProvider();
                 byte[] saltBytes = new byte[8];
                 rng.GetBytes(saltBytes);
+                rng.Dispose();
 
                 byte[] concat = new byte[passBytes.Length + saltBytes.Length];
                 passBytes.CopyTo(concat, 0);
                 saltBytes.CopyTo(concat, passBytes.Length);
 
                 byte[] hashBytes = hashAlg.ComputeHash(concat);
+                hashAlg.Dispose();
                 if (hashBytes.Length == 20)
                 {
                     string hashStr = System.BitConverter.ToString(hashBytes);
@@ -153,6 +156,7 @@ namespace SecurityTokenCreator
                 parmsBytes.CopyTo(fullConcat, passBytes.Length);
 
                 byte[] hashBytes = hashAlg.ComputeHash(fullConcat);
+                hashAlg.Dispose();
 
                 if (hashBytes.Length == 20)
                 {
