@@ -1,7 +1,7 @@
 // Stand-in for the touch injector's native board layer (the board's SDK and the serial-protocol
 // replayer are native code talking to a device this machine lacks). Compiled into the module's
-// assembly: Module1's replayer calls (ja start, jc stop, jd suspend, je resume) and jm (close the
-// board) keep their state in the facade's memory, where NativeBoard reads it; NativeBoard can also
+// assembly: Module1's replayer calls (StartReplayer, StopReplayer, SuspendReplayer, ResumeReplayer) and
+// CloseFacade keep their state in the facade's memory, where NativeBoard reads it; NativeBoard can also
 // report a tool change as the board would. The replay protocol itself is not here.
 using SMARTBoardTouchInjector.Managed;
 using SBSerialProtocol2StreamReplayer = SMARTBoardTouchInjector.Native.SBSerialProtocol2StreamReplayer;
@@ -9,27 +9,27 @@ using SMARTBoardTouchInjector.Native;
 
 internal partial class Module1
 {
-    internal static unsafe void ja(SBSerialProtocol2StreamReplayer* replayer)
+    internal static unsafe void StartReplayer(SBSerialProtocol2StreamReplayer* replayer)
     {
         NativeBoard.SetReplayerState(replayer, NativeBoard.ReplayerState.Started);
     }
 
-    internal static unsafe void jc(SBSerialProtocol2StreamReplayer* replayer)
+    internal static unsafe void StopReplayer(SBSerialProtocol2StreamReplayer* replayer)
     {
         NativeBoard.SetReplayerState(replayer, NativeBoard.ReplayerState.Stopped);
     }
 
-    internal static unsafe void jd(SBSerialProtocol2StreamReplayer* replayer)
+    internal static unsafe void SuspendReplayer(SBSerialProtocol2StreamReplayer* replayer)
     {
         NativeBoard.SetReplayerState(replayer, NativeBoard.ReplayerState.Suspended);
     }
 
-    internal static unsafe void je(SBSerialProtocol2StreamReplayer* replayer)
+    internal static unsafe void ResumeReplayer(SBSerialProtocol2StreamReplayer* replayer)
     {
         NativeBoard.SetReplayerState(replayer, NativeBoard.ReplayerState.Resumed);
     }
 
-    internal static unsafe void jm(SBSDKFacade* facade)
+    internal static unsafe void CloseFacade(SBSDKFacade* facade)
     {
         *(int*)facade = 1;
     }

@@ -6,34 +6,34 @@ namespace SMARTBoardTouchInjector.Managed;
 
 public class SBSerialProtocol2StreamReplayer : IDisposable
 {
-  private readonly ManagedInterop.d _nativeBridge;
+  private readonly ManagedInterop.ReplayerBridgeHandle _nativeBridge;
 
   // Creates the native bridge, its replayer built on the injector's SDK facade.
   public unsafe SBSerialProtocol2StreamReplayer(TouchInjector injector)
   {
     SBSerialProtocol2StreamReplayerNativeBridge* bridge = (SBSerialProtocol2StreamReplayerNativeBridge*) Marshal.AllocHGlobal(sizeof (SBSerialProtocol2StreamReplayerNativeBridge));
     *(Native.SBSDKFacade**) bridge = injector.GetSBSDKFacade();
-    this._nativeBridge = new ManagedInterop.d(bridge);
+    this._nativeBridge = new ManagedInterop.ReplayerBridgeHandle(bridge);
   }
 
   public unsafe void Start()
   {
-    Module1.ja((Native.SBSerialProtocol2StreamReplayer*) ManagedInterop.d.op_MemberSelection(this._nativeBridge));
+    Module1.StartReplayer((Native.SBSerialProtocol2StreamReplayer*) ManagedInterop.ReplayerBridgeHandle.op_MemberSelection(this._nativeBridge));
   }
 
   public unsafe void Stop()
   {
-    Module1.jc((Native.SBSerialProtocol2StreamReplayer*) ManagedInterop.d.op_MemberSelection(this._nativeBridge));
+    Module1.StopReplayer((Native.SBSerialProtocol2StreamReplayer*) ManagedInterop.ReplayerBridgeHandle.op_MemberSelection(this._nativeBridge));
   }
 
   public unsafe void Suspend()
   {
-    Module1.jd((Native.SBSerialProtocol2StreamReplayer*) ManagedInterop.d.op_MemberSelection(this._nativeBridge));
+    Module1.SuspendReplayer((Native.SBSerialProtocol2StreamReplayer*) ManagedInterop.ReplayerBridgeHandle.op_MemberSelection(this._nativeBridge));
   }
 
   public unsafe void Resume()
   {
-    Module1.je((Native.SBSerialProtocol2StreamReplayer*) ManagedInterop.d.op_MemberSelection(this._nativeBridge));
+    Module1.ResumeReplayer((Native.SBSerialProtocol2StreamReplayer*) ManagedInterop.ReplayerBridgeHandle.op_MemberSelection(this._nativeBridge));
   }
 
   [HandleProcessCorruptedStateExceptions]

@@ -9,7 +9,7 @@ public class TouchInjector : ITouchInjector, IDisposable
 {
   private EventHandler<ToolChangeEventArgs> _onToolChange;
   private ITouchInjectorProvider _provider;
-  private readonly ManagedInterop.k _nativeBridge;
+  private readonly ManagedInterop.TouchInjectorBridgeHandle _nativeBridge;
 
   // Creates the native bridge: the injector in its gcroot, the SDK facade at offset 24.
   public unsafe TouchInjector()
@@ -17,7 +17,7 @@ public class TouchInjector : ITouchInjector, IDisposable
     TouchInjectorNativeBridge* bridge = (TouchInjectorNativeBridge*) Marshal.AllocHGlobal(sizeof (TouchInjectorNativeBridge));
     *bridge = default (TouchInjectorNativeBridge);
     Module1.SetInjectorHandleTarget(Module1.AllocInjectorHandle((ae*) bridge), this);
-    this._nativeBridge = new ManagedInterop.k(bridge);
+    this._nativeBridge = new ManagedInterop.TouchInjectorBridgeHandle(bridge);
   }
 
   public event EventHandler<ToolChangeEventArgs> OnToolChange
@@ -44,12 +44,12 @@ public class TouchInjector : ITouchInjector, IDisposable
 
   public unsafe void CloseBoard()
   {
-    Module1.jm((Native.SBSDKFacade*) ((nint) ManagedInterop.k.op_MemberSelection(this._nativeBridge) + 24));
+    Module1.CloseFacade((Native.SBSDKFacade*) ((nint) ManagedInterop.TouchInjectorBridgeHandle.op_MemberSelection(this._nativeBridge) + 24));
   }
 
   public virtual unsafe Native.SBSDKFacade* GetSBSDKFacade()
   {
-    return (Native.SBSDKFacade*) ((nint) ManagedInterop.k.op_MemberSelection(this._nativeBridge) + 24);
+    return (Native.SBSDKFacade*) ((nint) ManagedInterop.TouchInjectorBridgeHandle.op_MemberSelection(this._nativeBridge) + 24);
   }
 
   public void RaiseToolChangeEvent(int iBoardID, string toolXML)

@@ -4,26 +4,27 @@ using SMARTBoardTouchInjector.Managed;
 
 namespace ManagedInterop;
 
-// Handle of the replayer's native bridge.
-internal class d : IDisposable
+// Handle of the touch injector's native bridge.
+internal class TouchInjectorBridgeHandle : IDisposable
 {
-  private unsafe SBSerialProtocol2StreamReplayerNativeBridge* _ptr;
+  private unsafe TouchInjectorNativeBridge* _ptr;
 
-  public unsafe d(SBSerialProtocol2StreamReplayerNativeBridge* ptr)
+  public unsafe TouchInjectorBridgeHandle(TouchInjectorNativeBridge* ptr)
   {
     this._ptr = ptr;
   }
 
-  public static unsafe SBSerialProtocol2StreamReplayerNativeBridge* op_MemberSelection(d handle)
+  public static unsafe TouchInjectorNativeBridge* op_MemberSelection(TouchInjectorBridgeHandle handle)
   {
     return handle._ptr;
   }
 
-  // Deletes the bridge.
+  // Deletes the bridge, freeing the gcroot of its injector.
   protected virtual unsafe void Dispose(bool disposing)
   {
     if (this._ptr != null)
     {
+      Module1.FreeInjectorHandle((ae*) this._ptr);
       Marshal.FreeHGlobal((IntPtr) this._ptr);
       this._ptr = null;
     }

@@ -4,27 +4,26 @@ using SMARTBoardTouchInjector.Managed;
 
 namespace ManagedInterop;
 
-// Handle of the touch injector's native bridge.
-internal class k : IDisposable
+// Handle of the replayer's native bridge.
+internal class ReplayerBridgeHandle : IDisposable
 {
-  private unsafe TouchInjectorNativeBridge* _ptr;
+  private unsafe SBSerialProtocol2StreamReplayerNativeBridge* _ptr;
 
-  public unsafe k(TouchInjectorNativeBridge* ptr)
+  public unsafe ReplayerBridgeHandle(SBSerialProtocol2StreamReplayerNativeBridge* ptr)
   {
     this._ptr = ptr;
   }
 
-  public static unsafe TouchInjectorNativeBridge* op_MemberSelection(k handle)
+  public static unsafe SBSerialProtocol2StreamReplayerNativeBridge* op_MemberSelection(ReplayerBridgeHandle handle)
   {
     return handle._ptr;
   }
 
-  // Deletes the bridge, freeing the gcroot of its injector.
+  // Deletes the bridge.
   protected virtual unsafe void Dispose(bool disposing)
   {
     if (this._ptr != null)
     {
-      Module1.FreeInjectorHandle((ae*) this._ptr);
       Marshal.FreeHGlobal((IntPtr) this._ptr);
       this._ptr = null;
     }
