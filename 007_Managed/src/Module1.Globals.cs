@@ -16,7 +16,7 @@ internal partial class Module1
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe SMARTBoardTouchInjector.Native.ContactPoint* fs(SMARTBoardTouchInjector.Native.ContactPoint* _First, SMARTBoardTouchInjector.Native.ContactPoint* _Last, SMARTBoardTouchInjector.Native.ContactPoint* _Dest, std.ah* allocator, int valueType, std._Nonscalar_ptr_iterator_tag tag);
+    internal static extern unsafe SMARTBoardTouchInjector.Native.ContactPoint* fs(SMARTBoardTouchInjector.Native.ContactPoint* _First, SMARTBoardTouchInjector.Native.ContactPoint* _Last, SMARTBoardTouchInjector.Native.ContactPoint* _Dest, std.ContactPointAllocator* allocator, int valueType, std._Nonscalar_ptr_iterator_tag tag);
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity]
@@ -24,7 +24,7 @@ internal partial class Module1
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void gs(std.ad* vector, uint count);
+    internal static extern unsafe void gs(std.ByteVector* vector, uint count);
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity]
@@ -42,7 +42,7 @@ internal partial class Module1
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void hx(b.LanguageSupport* support);
+    internal static extern unsafe void hx(CrtImplementationDetails.LanguageSupport* support);
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity]

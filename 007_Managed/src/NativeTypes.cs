@@ -6,13 +6,13 @@ using System.Runtime.InteropServices;
 
 [StructLayout(LayoutKind.Sequential, Size = 4)]
 [NativeCppClass]
-internal struct aa
+internal struct StringHandle
 {
 }
 
 [StructLayout(LayoutKind.Sequential, Size = 4)]
 [NativeCppClass]
-internal struct ae
+internal struct InjectorHandle
 {
 }
 
@@ -56,33 +56,33 @@ namespace std
     // vector<ContactPoint>: first, last, end, then its allocator
     [StructLayout(LayoutKind.Sequential, Size = 16)]
     [NativeCppClass]
-    internal struct ab
+    internal struct ContactPointVector
     {
     }
 
     // vector<unsigned char>: first, last, end
     [StructLayout(LayoutKind.Sequential, Size = 16)]
     [NativeCppClass]
-    internal struct ad
+    internal struct ByteVector
     {
     }
 
     [StructLayout(LayoutKind.Sequential, Size = 1)]
     [NativeCppClass]
-    internal struct af
+    internal struct ByteAllocator
     {
     }
 
     [StructLayout(LayoutKind.Sequential, Size = 1)]
     [NativeCppClass]
-    internal struct ah
+    internal struct ContactPointAllocator
     {
     }
 
     // wstring: buffer, size at 16, capacity at 20
     [StructLayout(LayoutKind.Sequential, Size = 24)]
     [NativeCppClass]
-    internal struct z
+    internal struct wstring
     {
     }
 
@@ -102,13 +102,13 @@ namespace std
     {
         [StructLayout(LayoutKind.Sequential, Size = 8)]
         [NativeCppClass]
-        internal struct ac
+        internal struct ListenerPointer
         {
         }
 
         [StructLayout(LayoutKind.Sequential, Size = 12)]
         [NativeCppClass]
-        internal struct ap
+        internal struct RefCount
         {
         }
     }

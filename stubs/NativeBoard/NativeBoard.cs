@@ -70,7 +70,7 @@ namespace SMARTBoardTouchInjector.Native
         public static unsafe void ReportToolChange(SBSDKFacade* facade, int boardId, string toolXML)
         {
             var bridge = (TouchInjectorNativeBridge*)((nint)facade - 24);
-            Module1.GetInjectorHandleTarget((ae*)bridge).RaiseToolChangeEvent(boardId, toolXML);
+            Module1.GetInjectorHandleTarget((InjectorHandle*)bridge).RaiseToolChangeEvent(boardId, toolXML);
         }
     }
 }

@@ -24,7 +24,7 @@ internal class TouchInjectorBridgeHandle : IDisposable
   {
     if (this._ptr != null)
     {
-      Module1.FreeInjectorHandle((ae*) this._ptr);
+      Module1.FreeInjectorHandle((InjectorHandle*) this._ptr);
       Marshal.FreeHGlobal((IntPtr) this._ptr);
       this._ptr = null;
     }

@@ -16,7 +16,7 @@ public class TouchInjector : ITouchInjector, IDisposable
   {
     TouchInjectorNativeBridge* bridge = (TouchInjectorNativeBridge*) Marshal.AllocHGlobal(sizeof (TouchInjectorNativeBridge));
     *bridge = default (TouchInjectorNativeBridge);
-    Module1.SetInjectorHandleTarget(Module1.AllocInjectorHandle((ae*) bridge), this);
+    Module1.SetInjectorHandleTarget(Module1.AllocInjectorHandle((InjectorHandle*) bridge), this);
     this._nativeBridge = new ManagedInterop.TouchInjectorBridgeHandle(bridge);
   }
 
