@@ -2,21 +2,21 @@
 // generator call. Native code of the module and of the C runtime is declared as in Module1.cs.
 internal partial class Module1
 {
-    internal static bool dq;
-    internal static bool dr;
-    internal static bool ds;
-    internal static int dt;
-    internal static bool dw;
-    internal static uint ea;
-    internal static unsafe delegate*<void>* eb;
-    internal static unsafe delegate*<void>* ec;
+    internal static bool defaultDomainInitializedPerProcess;
+    internal static bool defaultDomainEntered;
+    internal static bool defaultDomainInitializedNative;
+    internal static int domainCount;
+    internal static bool defaultDomainStartedNative;
+    internal static uint __exit_list_size;
+    internal static unsafe delegate*<void>* __onexitbegin_m;
+    internal static unsafe delegate*<void>* __onexitend_m;
     internal static uint __native_dllmain_reason = uint.MaxValue;
     internal static uint __native_vcclrit_reason = uint.MaxValue;
     internal static __enative_startup_state __native_startup_state;
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe SMARTBoardTouchInjector.Native.ContactPoint* fs(SMARTBoardTouchInjector.Native.ContactPoint* _First, SMARTBoardTouchInjector.Native.ContactPoint* _Last, SMARTBoardTouchInjector.Native.ContactPoint* _Dest, std.ContactPointAllocator* allocator, int valueType, std._Nonscalar_ptr_iterator_tag tag);
+    internal static extern unsafe SMARTBoardTouchInjector.Native.ContactPoint* UninitializedMove(SMARTBoardTouchInjector.Native.ContactPoint* _First, SMARTBoardTouchInjector.Native.ContactPoint* _Last, SMARTBoardTouchInjector.Native.ContactPoint* _Dest, std.ContactPointAllocator* allocator, int valueType, std._Nonscalar_ptr_iterator_tag tag);
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity]
@@ -24,29 +24,29 @@ internal partial class Module1
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void gs(std.ByteVector* vector, uint count);
+    internal static extern unsafe void ReserveBytes(std.ByteVector* vector, uint count);
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static extern bool hf();
+    internal static extern bool HasPerProcess();
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity]
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static extern bool hg();
+    internal static extern bool HasNative();
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern void hj();
+    internal static extern void InitializeDefaultDomain();
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void hx(CrtImplementationDetails.LanguageSupport* support);
+    internal static extern unsafe void InitializeCore(CrtImplementationDetails.LanguageSupport* support);
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity]
-    internal static extern void ia();
+    internal static extern void UninitializeDefaultDomain();
 
     [System.Runtime.InteropServices.DllImport("MSVCR100.dll", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
@@ -59,20 +59,20 @@ internal partial class Module1
 
     // The lock object lives behind lockHandle, a GCHandle.
     [System.Security.SecurityCritical]
-    internal static unsafe void im(object value)
+    internal static unsafe void AllocLockHandle(object value)
     {
         lockHandle = System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(value)).ToPointer();
     }
 
     [System.Security.SecurityCritical]
-    internal static object io()
+    internal static object GetLockObject()
     {
         System.ValueType handle = GetLockHandle();
         return handle == null ? null : ((System.Runtime.InteropServices.GCHandle)handle).Target;
     }
 
     [System.Security.SecurityCritical]
-    internal static unsafe void ip()
+    internal static unsafe void FreeLockHandle()
     {
         System.ValueType handle = GetLockHandle();
         if (handle != null)
