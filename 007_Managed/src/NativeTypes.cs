@@ -123,14 +123,6 @@ namespace SMARTBoardTouchInjector.Native
     {
     }
 
-    internal enum ContactPointTypes
-    {
-    }
-
-    internal enum ToolTypes
-    {
-    }
-
     [StructLayout(LayoutKind.Sequential, Size = 8)]
     [NativeCppClass]
     public struct SBSDKFacade

@@ -23,7 +23,7 @@ namespace InputDeviceInjector.Managed
                 }
                 finally
                 {
-                    ((IDisposable)m_keyboardActionInjector).Dispose();
+                    m_keyboardActionInjector.Dispose();
                 }
             }
         }

@@ -23,7 +23,7 @@ namespace InputDeviceInjector.Managed
                 }
                 finally
                 {
-                    ((IDisposable)m_mouseActionInjector).Dispose();
+                    m_mouseActionInjector.Dispose();
                 }
             }
         }

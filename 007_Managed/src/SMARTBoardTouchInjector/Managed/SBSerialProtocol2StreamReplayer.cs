@@ -41,13 +41,13 @@ public class SBSerialProtocol2StreamReplayer : IDisposable
   {
     if (disposing)
     {
-      ((IDisposable) this._nativeBridge).Dispose();
+      this._nativeBridge.Dispose();
     }
   }
 
   public void Dispose()
   {
     this.Dispose(true);
-    GC.SuppressFinalize((object) this);
+    GC.SuppressFinalize(this);
   }
 }

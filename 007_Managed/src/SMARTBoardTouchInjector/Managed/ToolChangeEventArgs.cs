@@ -31,6 +31,6 @@ public class ToolChangeEventArgs : EventArgs, IDisposable
   public void Dispose()
   {
     this.Dispose(true);
-    System.GC.SuppressFinalize((object) this);
+    System.GC.SuppressFinalize(this);
   }
 }

@@ -58,7 +58,7 @@ public class TouchInjector : ITouchInjector, IDisposable
     EventHandler<ToolChangeEventArgs> eventHandler = this._onToolChange;
     if (eventHandler == null)
       return;
-    eventHandler((object) this, args);
+    eventHandler(this, args);
   }
 
   [HandleProcessCorruptedStateExceptions]
@@ -66,13 +66,13 @@ public class TouchInjector : ITouchInjector, IDisposable
   {
     if (disposing)
     {
-      ((IDisposable) this._nativeBridge).Dispose();
+      this._nativeBridge.Dispose();
     }
   }
 
   public void Dispose()
   {
     this.Dispose(true);
-    GC.SuppressFinalize((object) this);
+    GC.SuppressFinalize(this);
   }
 }
