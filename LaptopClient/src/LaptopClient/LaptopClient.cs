@@ -210,10 +210,10 @@ namespace LaptopClient {
         }
 
         long pollperiod;
-        long temporary_conn_period = 120 * 1000; //2 min long
+        long temporary_conn_period = ConnectionTimeoutInMillsec;
         long temporary_conn_period_counter;
         void CheckAndHandleClientStatus () {
-            long timestart = DateTime.Now.Ticks / 10000;
+            long timestart = DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
             bool isSharing = false;
             Status status = _commClient.GetClientStatus (ref isSharing);
 
@@ -222,7 +222,7 @@ namespace LaptopClient {
             else
                 ApplianceLogger.LogMessage (EntryType.Trace, "CheckAndHandleClientStatus:  client is NOT SHARING");
 
-            long deltatime = (DateTime.Now.Ticks/10000) - timestart;
+            long deltatime = (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond) - timestart;
             
             if ((status == Status.Failure) && (temporary_conn_period_counter == temporary_conn_period)) {
                 RemoteDisconnectArgs reconnectargs = new RemoteDisconnectArgs (ReconnectState.Reconnecting);
