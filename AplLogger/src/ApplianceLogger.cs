@@ -593,7 +593,7 @@ namespace AplLogger
         /// </summary>
         private bool _mutexWasCreated;
 
-        public bool MuexWasCreated { get { return _mutexWasCreated; } }
+        public bool MutexWasCreated { get { return _mutexWasCreated; } }
 
         public SecurityNeutralMutex(bool initiallyOwned, string mutexName)
         {
